@@ -139,9 +139,11 @@ public static class Debug
     }
 }
 
-public class HeaderAttribute(string header) : Attribute
+public class HeaderAttribute : Attribute
 {
-    public string header = header;
+    public HeaderAttribute(string header)
+    {
+    }
 }
 
 public class SerializeField : Attribute
