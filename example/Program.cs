@@ -131,7 +131,7 @@ public static class Program
         return o;
     }
 
-    static void Set(object script, string field, object value)
+    public static void Set(object script, string field, object value)
     {
         script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(script, value);
     }

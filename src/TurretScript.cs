@@ -39,15 +39,13 @@ public class TurretScript : MonoBehaviour
             return;
         }
 
-        // Despite its name, bps is used as seconds between shots: 1 gives one shot per second, and
-        // larger values fire less often.
         fireDelay += Time.deltaTime;
 
-        if(fireDelay >= bps)
+        if(fireDelay >= 1f / bps)
         {
             Shoot();
             // Resetting to zero rather than subtracting drops the overshoot, so the real rate is
-            // slightly below 1/bps.
+            // slightly below bps.
             fireDelay = 0;
         }
     }

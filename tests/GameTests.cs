@@ -130,6 +130,16 @@ public class GameTests
     }
 
     [Fact]
+    public void RaisingBulletsPerSecondMakesATurretFireFaster()
+    {
+        Program.Run("click 0");
+        Program.Run("buy");
+        Program.Set(Object.FindObjectsOfType<TurretScript>().Single(), "bps", 2f);
+        Program.Run("wait 6.5");
+        Assert.Equal("$60", Program.Money.text);
+    }
+
+    [Fact]
     public void ABulletWhoseTargetIsGoneFliesOnAndIsRemovedAfterFiveSeconds()
     {
         var target = new GameObject("Target");
