@@ -18,7 +18,7 @@ public class Health : MonoBehaviour
         {
             // Keeps the spawner's alive count in step; the path-end removal does the same.
             EnemySpawner.enemyKilled.Invoke();
-            LevelManager.main.InceaseMoney(worth);
+            LevelManager.main.IncreaseMoney(worth);
             IsDead = true;
             Destroy(this.gameObject);
         }

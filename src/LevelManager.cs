@@ -29,7 +29,7 @@ public class LevelManager : MonoBehaviour
         LabelHealth.SetText(health.ToString());
     }
 
-    public void InceaseMoney(int amount)
+    public void IncreaseMoney(int amount)
     {
         Money += amount;
         LabelCurrency.SetText("$" + Money.ToString());
