@@ -113,7 +113,7 @@ public static class Program
         return $"t={frames * Time.deltaTime:F2}s money={Money.text} health={Health.text} enemies={Count<EnemyMovement>()} towers={Count<TurretScript>()} bullets={Count<Bullet>()} menu={(menu < 0 ? "none" : menu)} tiles={string.Join(" ", Tiles.Select(t => t.gameObject.GetComponent<SpriteRenderer>().color))}";
     }
 
-    static int Count<T>() => UnityEngine.Object.FindObjectsOfType<T>().Length;
+    public static int Count<T>() => UnityEngine.Object.FindObjectsOfType<T>().Length;
 
     static Transform Point(float x, float y)
     {

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Program;
 
 // One class, since the engine's state is static; each test starts from the scene that the host builds.
 public class GameTests
@@ -12,8 +13,6 @@ public class GameTests
     {
         Program.Build();
     }
-
-    static int Count<T>() => Object.FindObjectsOfType<T>().Length;
 
     static Color Colour(int tile) => Program.Tiles[tile].gameObject.GetComponent<SpriteRenderer>().color;
 
